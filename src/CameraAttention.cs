@@ -21,6 +21,7 @@ public class CameraAttention : MonoBehaviour  {
                                       lookAtPos.transform.position,
                                       Mathf.Min(Time.time * rotateSpeed, 1)));
         if(Input.anyKey && Vector3.Distance(transform.position, destination.transform.position) > 0.1f){
+            transform.position = Vector3.Lerp(transform.position, destination.transform.position, moveSpeed * Time.deltaTime);
         }
     }
 
