@@ -275,6 +275,15 @@ namespace UnityEngine {
 
         public static void Frame(params string[] keys) {
             inFrame = true;
+            try {
+                Run(keys);
+            } finally {
+                inFrame = false;
+            }
+            LoadPending();
+        }
+
+        static void Run(string[] keys) {
             Input.down = new HashSet<string>(keys);
             Time.frameCount++;
             List<MonoBehaviour> live = behaviours.Where(Runs).ToList();
@@ -295,8 +304,6 @@ namespace UnityEngine {
             behaviours.RemoveAll(b => b.destroyed);
             foreach (GameObject g in objects) g.components.RemoveAll(c => c.destroyed);
             Input.down.Clear();
-            inFrame = false;
-            LoadPending();
         }
 
         static bool Runs(MonoBehaviour b) { return b && b.enabled && b.gameObject.activeInHierarchy; }
