@@ -21,7 +21,7 @@ public class GetCamera : MonoBehaviour {
     public static int GetPrizeCount;
 
     /// <summary>
-    /// Holds at most three prizes; a fourth drop before the queue empties would index past the end.
+    /// Holds three prizes at first and grows when more drop in before the queue empties.
     /// </summary>
     private GameObject[] getPrizeGameObject = new GameObject[3];
 
@@ -79,6 +79,9 @@ public class GetCamera : MonoBehaviour {
             audioSource.Play();
             GetPrizeCount ++;
             // Prizes dropped together queue up; they are shown last-in first-out.
+            if(prizecount == getPrizeGameObject.Length){
+                System.Array.Resize(ref getPrizeGameObject, prizecount * 2);
+            }
             getPrizeGameObject[prizecount] = other.gameObject;
             prizecount++;
             PrizeGet();

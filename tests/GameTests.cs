@@ -224,6 +224,11 @@ public class GameTests {
         Assert.False(first);
         Assert.True(On<Camera>("Main Camera"));
         Assert.Equal(2, GetCamera.GetPrizeCount);
+        GameObject[] four = Prizes().Take(4).Select(p => p.gameObject).ToArray();
+        IntoChute(four);
+        Frames(4 * 275);
+        Assert.All(four, p => Assert.False(p));
+        Assert.Equal(6, GetCamera.GetPrizeCount);
     }
 
     [Fact]
