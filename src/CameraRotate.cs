@@ -23,10 +23,9 @@ public class CameraRotate : MonoBehaviour {
         // snaps back to the start pose and removes this component.
         if(CatcherScript.compleateFlag && !flag){
             timeDeg += rotateVal;
-            // 0.017453292 converts degrees to radians; the orbit radius is the start z, e.g. z=-5
-            // at 90 degrees gives x=5, z=0.
-            rotatePos.x = sPos.z * Mathf.Sin(0.017453292f * -timeDeg);
-            rotatePos.z = sPos.z * Mathf.Cos(0.017453292f * -timeDeg);
+            // The orbit radius is the start z, e.g. z=-5 at 90 degrees gives x=5, z=0.
+            rotatePos.x = sPos.z * Mathf.Sin(Mathf.Deg2Rad * -timeDeg);
+            rotatePos.z = sPos.z * Mathf.Cos(Mathf.Deg2Rad * -timeDeg);
             rotatePos.y = sPos.y;
             transform.position = rotatePos;
             transform.LookAt(focusObj.transform.position);

@@ -219,6 +219,7 @@ namespace UnityEngine {
     }
 
     public static class Mathf {
+        public const float Deg2Rad = (float)(Math.PI / 180);
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
